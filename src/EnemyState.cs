@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Bossのイベント関係
-public class BossState : MonoBehaviour
+public class EnemyState : MonoBehaviour
 {
     // パラメータ参照用
     private Enemy_Status m_enemyStatas;
