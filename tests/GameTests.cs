@@ -117,7 +117,7 @@ public class GameTests
         Assert.True(Effect("beam").IsPlaying());
         Assert.False(Effect("charge").IsPlaying());
         Run(10);
-        Assert.True(enemy == null || enemy.HP < before);
+        Assert.True(enemy.HP < before);
         Run(130);
         Assert.False(Effect("beam").IsPlaying());
     }

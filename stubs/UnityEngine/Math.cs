@@ -71,7 +71,7 @@ namespace UnityEngine
 
         const float Deg = 180 / MathF.PI;
 
-        public Quaternion(float x, float y, float z, float w)
+        internal Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -93,11 +93,13 @@ namespace UnityEngine
 
         internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        // 各角度は [0, 360)
         public Vector3 eulerAngles => new Vector3(
-            Mathf.Repeat(MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1)) * Deg, 360),
-            Mathf.Repeat(MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)) * Deg, 360),
-            Mathf.Repeat(MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)) * Deg, 360));
+            Angle(MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))),
+            Angle(MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))),
+            Angle(MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
+
+        // ラジアンから [0, 360) の度へ
+        static float Angle(float radians) => Mathf.Repeat(radians * Deg, 360) % 360;
 
         // 上方向は Vector3.up
         public static Quaternion LookRotation(Vector3 forward)
