@@ -195,7 +195,6 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get => localRotation.eulerAngles;
             set => localRotation = Quaternion.Euler(value);
         }
 
