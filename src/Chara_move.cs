@@ -123,6 +123,12 @@ public class Chara_move : MonoBehaviour
         //プレイヤーの操作に行う関数
         controller.Move(moveDirection * Time.deltaTime);
 
+        // 接地中は落下速度を溜めない
+        if (controller.isGrounded)
+        {
+            moveDirection.y = 0;
+        }
+
         // 重力の関数を入れる
         moveDirection.y -= gravity * Time.deltaTime;
     }
@@ -159,14 +165,14 @@ public class Chara_move : MonoBehaviour
         // 左右の向きをカメラから見た正面方向に変える
         Vector3 forward = Camera.main.transform.TransformDirection(Vector3.right);
 
-        // 回転状態によって、飛ばされる方向を変える
+        // 敵との位置関係によって、飛ばされる方向を変える
         if (chra_position.x >= Hit_position.x)
         {
-            moveDirection = transform.right * 5;
+            moveDirection = forward * 5;
         }
         else
         {
-            moveDirection = transform.right * -5;
+            moveDirection = forward * -5;
         }
 
         // 上方向の力を徐々に削る

@@ -49,7 +49,7 @@ public class EndingCamera : MonoBehaviour
         float colA = 0;
         while (time < 3.0f)
         {
-            colA += Mathf.Lerp(0.0f, 1.0f, time / 3.0f);
+            colA = Mathf.Lerp(0.0f, 1.0f, time / 3.0f);
             fade.color = new Color(1.0f, 1.0f, 1.0f, colA);
             time += Time.deltaTime;
             transform.position =  Vector3.MoveTowards(transform.position, _target.position, Time.deltaTime * 3.0f);
@@ -62,7 +62,7 @@ public class EndingCamera : MonoBehaviour
         colA = 1.0f;
         while(time < 5.0f)
         {
-            colA -= Mathf.Lerp(0.0f, 1.0f, time / 5.0f);
+            colA = 1.0f - Mathf.Lerp(0.0f, 1.0f, time / 5.0f);
             fade.color = new Color(1.0f, 1.0f, 1.0f, colA);
             time += Time.deltaTime;
             yield return null;

@@ -56,6 +56,10 @@ public class GameTests
         Run(120);
         Assert.Equal(0, devil.transform.position.y, 3);
         Assert.True(devil.GetComponent<CharacterController>().isGrounded);
+        // 地面に立っていた間の落下速度は溜まらない
+        GameObject.Find("Ground").GetComponent<BoxCollider>().enabled = false;
+        Run(6);
+        Assert.True(devil.transform.position.y > -0.5f);
     }
 
     [Fact]
@@ -144,6 +148,12 @@ public class GameTests
         Assert.Equal("damage", SoundManager.Instance.seSource.lastOneShot.name);
         Run(42);
         Assert.True(devil.transform.position.x < -3);
+        // 左を向いていても、敵から離れる方へ飛ばされる
+        Run(200, KeyCode.LeftArrow);
+        float x = devil.transform.position.x;
+        Attack();
+        Run(43);
+        Assert.True(devil.transform.position.x < x - 3);
     }
 
     [Fact]
@@ -297,10 +307,14 @@ public class GameTests
         Assert.NotNull(GameObject.Find("MagicCircle"));
         Assert.True(camera.position.x > 1);
         Assert.Equal(10, Vector3.Distance(camera.position, target), 3);
-        Run(300);
+        Run(200);
+        Assert.InRange(Find<Image>().color.a, 0.4f, 0.6f);
+        Run(100);
         Assert.True(Vector3.Distance(camera.position, target) < 1.1f);
         Assert.NotNull(GameObject.Find("Image"));
-        Run(300);
+        Run(150);
+        Assert.InRange(Find<Image>().color.a, 0.4f, 0.6f);
+        Run(150);
         Assert.Equal(0, Find<Image>().color.a);
     }
 
