@@ -4,7 +4,7 @@ using UnityEngine;
 public class EnemyState : MonoBehaviour
 {
     // パラメータ参照用
-    private Enemy_Status m_enemyStatas;
+    private Enemy_Status m_enemyStatus;
     // プレイヤー位置参照用
     private Transform m_playerTrans;
     // 攻撃オブジェクト
@@ -31,7 +31,7 @@ public class EnemyState : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        m_enemyStatas = GetComponent<Enemy_Status>();
+        m_enemyStatus = GetComponent<Enemy_Status>();
         m_playerTrans = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
     }
 
@@ -77,12 +77,12 @@ public class EnemyState : MonoBehaviour
     }
 
     // 攻撃
-    public void Attack(string fileName, Vector3 attackMargin, float rerood, Transform parent)
+    public void Attack(string fileName, Vector3 attackMargin, float reloadTime, Transform parent)
     {
         m_timer += Time.deltaTime;
 
         // 攻撃してからディレイ
-        if (m_timer > rerood)
+        if (m_timer > reloadTime)
         {
             m_attackObject = EnemyEvent.Instance.TestAttack(fileName);
             Instantiate(m_attackObject, new Vector3(transform.position.x + attackMargin.x, transform.position.y + attackMargin.y, transform.position.z + attackMargin.z), parent.rotation);
@@ -91,12 +91,12 @@ public class EnemyState : MonoBehaviour
     }
 
     // 攻撃
-    public void Attack2(string fileName, Vector3 attackMargin, float rerood, Transform parent)
+    public void Attack2(string fileName, Vector3 attackMargin, float reloadTime, Transform parent)
     {
         m_timer += Time.deltaTime;
         
         // 攻撃してからディレイ
-        if (m_timer > rerood)
+        if (m_timer > reloadTime)
         {
             m_attackObject = EnemyEvent.Instance.TestAttack(fileName);
             Instantiate(m_attackObject, new Vector3(transform.position.x + attackMargin.x, transform.position.y + attackMargin.y, transform.position.z + attackMargin.z), parent.rotation);
@@ -107,10 +107,10 @@ public class EnemyState : MonoBehaviour
     // ダメージ
     public void Damage(int damage)
     {
-        m_enemyStatas.HP -= damage;
+        m_enemyStatus.HP -= damage;
         EnemyDamage();
         EnemyEvent.Instance.KnockBack(m_knockback, transform, m_playerTrans);
         // 体力が０以下になったら
-        if (m_enemyStatas.HP <= 0 ) { EnemyDead(); }
+        if (m_enemyStatus.HP <= 0 ) { EnemyDead(); }
     }
 }
