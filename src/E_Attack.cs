@@ -25,7 +25,7 @@ public class E_Attack : MonoBehaviour
     // ボスランダム攻撃 ぶれの最大値
     public float m_BossRandomShotMax;
     // ボスランダム攻撃 ぶれ
-    private float radvalue;
+    private float m_randomOffset;
     // ダメージ量
     public int m_damage = 1;
     // プレイヤー
@@ -37,8 +37,8 @@ public class E_Attack : MonoBehaviour
         m_playertrans = GameObject.FindGameObjectWithTag("Player").transform;
         Invoke("Destroy", m_endTime);
 
-        radvalue = Random.Range(m_BossRandomShotMin, m_BossRandomShotMax);
-        if (gameObject.name == "BossRandomShot(Clone)") { ActiveRotate(transform, m_playertrans, radvalue, 1.0f); }
+        m_randomOffset = Random.Range(m_BossRandomShotMin, m_BossRandomShotMax);
+        if (gameObject.name == "BossRandomShot(Clone)") { ActiveRotate(transform, m_playertrans, m_randomOffset, 1.0f); }
     }
 
     // 回転の制御
@@ -67,7 +67,7 @@ public class E_Attack : MonoBehaviour
     }
 
     // ボスランダムショット
-    void BossRadomShot()
+    void BossRandomShot()
     {
         ActiveRotate(transform, m_playertrans, 0.0f, 0.05f);
 
@@ -75,10 +75,10 @@ public class E_Attack : MonoBehaviour
     }
 
     // プレイヤーに徐々に向きたにかたむく
-    public void ActiveRotate(Transform transA, Transform transB, float yRonbom, float rotMax)
+    public void ActiveRotate(Transform transA, Transform transB, float yOffset, float rotMax)
     {
         Vector3 vec = transB.position - transA.position;
-        transA.rotation = Quaternion.Slerp(transA.rotation, Quaternion.LookRotation(new Vector3(vec.x, vec.y + yRonbom, vec.z)), rotMax);
+        transA.rotation = Quaternion.Slerp(transA.rotation, Quaternion.LookRotation(new Vector3(vec.x, vec.y + yOffset, vec.z)), rotMax);
     }
 
     // 攻撃終了時に消える処理
@@ -109,7 +109,7 @@ public class E_Attack : MonoBehaviour
                 BossSnaip();
                 break;
             case AttackType.BossRodomShot:
-                BossRadomShot();
+                BossRandomShot();
                 break;
             default:
                 break;
