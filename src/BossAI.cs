@@ -16,7 +16,7 @@ public class BossAI : MonoBehaviour
     // ボスの回転量
     public float m_rotMax;
     // 距離参照用
-    private float m_distanc;
+    private float m_distance;
 
     // 射程距離
     public float m_activeRange = 5;

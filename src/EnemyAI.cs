@@ -29,7 +29,7 @@ public class EnemyAI : MonoBehaviour
     // 移動速度
     public float m_speed = 1;
 
-    private float m_distanc;
+    private float m_distance;
 
     // 回転速度
     public float m_rotMax;
