@@ -224,7 +224,7 @@ public class Chara_move : MonoBehaviour
     public void CameraAxisControl()
     {
 
-        PlayerStatusScript hausu = gameObject.GetComponent<PlayerStatusScript>();
+        PlayerStatusScript status = gameObject.GetComponent<PlayerStatusScript>();
         // 左右の移動が押されたら、倍率をつける
         float moveX = Input.GetAxis("Horizontal");
         float yaw = transform.eulerAngles.y;
@@ -253,7 +253,7 @@ public class Chara_move : MonoBehaviour
         moveDirection = new Vector3(moveX, 0f, 0f);
 
         // ステータスに設定しているスピードを乗算
-        moveDirection *= hausu.speed;
+        moveDirection *= status.speed;
         moveDirection.y += moveY;
 
         // 殴っている間は特殊処理
