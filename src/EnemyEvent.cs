@@ -44,7 +44,7 @@ public class EnemyEvent
     }
 
     // 攻撃オブジェクトをプレハブから読み込む
-    public GameObject TestAttack(string fileName)
+    public GameObject LoadAttack(string fileName)
     {
         return Resources.Load<GameObject>("Prehub/" + fileName);
     }

@@ -84,7 +84,7 @@ public class EnemyState : MonoBehaviour
         // 攻撃してからディレイ
         if (m_timer > reloadTime)
         {
-            m_attackObject = EnemyEvent.Instance.TestAttack(fileName);
+            m_attackObject = EnemyEvent.Instance.LoadAttack(fileName);
             Instantiate(m_attackObject, new Vector3(transform.position.x + attackMargin.x, transform.position.y + attackMargin.y, transform.position.z + attackMargin.z), parent.rotation);
             m_timer = 0;
         }
@@ -98,7 +98,7 @@ public class EnemyState : MonoBehaviour
         // 攻撃してからディレイ
         if (m_timer > reloadTime)
         {
-            m_attackObject = EnemyEvent.Instance.TestAttack(fileName);
+            m_attackObject = EnemyEvent.Instance.LoadAttack(fileName);
             Instantiate(m_attackObject, new Vector3(transform.position.x + attackMargin.x, transform.position.y + attackMargin.y, transform.position.z + attackMargin.z), parent.rotation);
             m_timer = 0;
         }
