@@ -60,11 +60,11 @@ public class EnemyAI : MonoBehaviour
         // プレイヤーとの距離が射程距離以下のの時
         else if ( m_EnemyEvent.ChangeStateRange(m_activeRange, m_myTrans, m_playerTrans))
         {
-            m_enemyState.EnemyActive(Attack);
+            m_enemyState.EnemyActive(Chase);
         }
     }
 
-    void Attack()
+    void Chase()
     {
         // プレイヤーの方向へ回転しながら移動
         m_EnemyEvent.ActiveDraw(m_myTrans, m_playerTrans, m_rotMax, m_speed);
